@@ -37,11 +37,13 @@ public class BGMusic : MonoBehaviour
 
     public void WinSound()
     {
-
+        aS.clip = winSound;
+        aS.Play();
     }
 
     public void LoseSound()
     {
-
+        aS.clip = loseSound;
+        aS.Play();
     }
 }

@@ -17,9 +17,8 @@ public class MovingSpikes : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         if (startDelay) {
-            // With startDelay the offset is delayAmount * speed, but time itself is not scaled by
-            // speed.
-            transform.position = Vector3.Lerp (pointA, pointB.position, Mathf.PingPong (Time.time - delayAmount * speed, 1));
+            // With startDelay the same motion is shifted back by delayAmount * speed.
+            transform.position = Vector3.Lerp (pointA, pointB.position, Mathf.PingPong (Time.time * speed - delayAmount * speed, 1));
         } else {
             // PingPong over 1 moves between pointA and pointB and back; a full cycle takes 2 /
             // speed seconds.
