@@ -34,4 +34,25 @@ static class Play
     public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name);
     public static int Count(string name) => Engine.objects.Count(g => g.name == name);
     public static T Get<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    /// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+    public static void Until(System.Func<bool> done, float seconds = 20)
+    {
+        for (int i = 0; i < seconds / Frame && !done(); i++) Engine.Step(Frame);
+        Assert.True(done());
+    }
+
+    /// <summary>What the action writes to the console.</summary>
+    public static string Output(System.Action action)
+    {
+        var writer = new System.IO.StringWriter();
+        System.IO.TextWriter old = System.Console.Out;
+        System.Console.SetOut(writer);
+        try { action(); } finally { System.Console.SetOut(old); }
+        return writer.ToString();
+    }
+
+    public static string Scene => SceneManager.GetActiveScene().name;
+    public static bool Playing(AudioSource source, AudioClip clip) => source.clip == clip && source.isPlaying;
+    public static bool Is(Component c, string state) => c.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
 }
