@@ -132,8 +132,8 @@ public static class Scenes
         movement.fightParticles = Prefab("FightParticles");
         movement.enemyFightSound = Clip("EnemyFight");
         movement.deathSound = Clip("Death");
-        movement.walkSound = Clip("Walk", 1f);
-        movement.runSound = Clip("Run", 1f);
+        movement.walkSound = Clip("Walk", 60);
+        movement.runSound = Clip("Run", 60);
         movement.arrowSound = Clip("Arrow");
     }
 

@@ -52,6 +52,24 @@ static class Play
         return writer.ToString();
     }
 
+    /// <summary>A tagged object with a small box collider, a trigger unless said otherwise.</summary>
+    public static GameObject Piece(string tag, float x, float y = -0.15f, Transform parent = null, bool trigger = true)
+    {
+        GameObject g = Scenes.Make(tag, parent, tag, x, y);
+        var box = g.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(0.5f, 0.5f);
+        box.isTrigger = trigger;
+        return g;
+    }
+
+    /// <summary>Loads level "1" and taps, so the player starts walking.</summary>
+    public static PlayerMovement Walk()
+    {
+        Load("1");
+        Engine.Tap();
+        return Get<PlayerMovement>();
+    }
+
     public static string Scene => SceneManager.GetActiveScene().name;
     public static bool Playing(AudioSource source, AudioClip clip) => source.clip == clip && source.isPlaying;
     public static bool Is(Component c, string state) => c.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
