@@ -103,6 +103,7 @@ public static class Scenes
         GameObject mask = Make("SpriteMask");
         var spriteMask = mask.AddComponent<OnStartSpriteMask>();
         spriteMask.sprite = Make("Mask", mask.transform).transform;
+        spriteMask.sprite.localScale = Vector3.zero;
         Make("Frame", mask.transform);
         Canvas(mask);
     }

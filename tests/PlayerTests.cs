@@ -100,7 +100,7 @@ public class PlayerTests
         Assert.Equal(x + 1.25f, player.transform.position.x, 1);
     }
 
-    static GameObject Arrow(float x, bool right, bool floating = false)
+    internal static GameObject Arrow(float x, bool right, bool floating = false)
     {
         GameObject g = Play.Piece("Arrow", x);
         var arrow = g.AddComponent<Arrow>();
