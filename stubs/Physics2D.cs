@@ -92,7 +92,7 @@ namespace UnityEngine
     }
 
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
@@ -115,7 +115,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public Vector2 relativeVelocity;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics2D
@@ -176,7 +175,6 @@ namespace UnityEngine
                 rb.force = Vector2.zero;
                 rb.velocity *= 1 / (1 + rb.drag * dt);
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0;
                 if (rb.velocity.sqrMagnitude == 0) continue;
                 Vector3 before = rb.transform.position;
                 rb.transform.position = before + (Vector3)(rb.velocity * dt);
