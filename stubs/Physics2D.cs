@@ -11,7 +11,6 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
-        internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;
         internal Rigidbody2D body => GetComponentInParent<Rigidbody2D>();
 
         // The shape in the world: centre, unit axes and half sizes (a circle uses radius only).
@@ -119,7 +118,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const float gravityY = -9.81f;
+        const float gravityY = -9.81f;
         static HashSet<(Collider2D, Collider2D)> triggers = new HashSet<(Collider2D, Collider2D)>();
         static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
