@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Spins around Z by rotSpeed degrees per frame, so speed depends on frame rate; with delay set it
-/// waits for the first tap.
+/// Spins around Z by rotSpeed degrees per second; with delay set it waits for the first tap.
 /// </summary>
 public class AutoRotate : MonoBehaviour
 {
@@ -32,12 +31,12 @@ public class AutoRotate : MonoBehaviour
             }
             if (start == true)
             {
-                transform.Rotate(0, 0, rotSpeed);
+                transform.Rotate(0, 0, rotSpeed * Time.deltaTime);
             }
         }
         else
         {
-            transform.Rotate(0, 0, rotSpeed);
+            transform.Rotate(0, 0, rotSpeed * Time.deltaTime);
         }
     }
 }

@@ -9,17 +9,15 @@ public class BGMusic : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Keeps the music object across scene loads; a second copy arriving from a reloaded scene
-        // is then removed.
+        // Keeps the music object across scene loads; a copy arriving from a reloaded scene finds
+        // the kept one and removes itself.
         DontDestroyOnLoad(gameObject);
 
         GameObject[] bgMusic = GameObject.FindGameObjectsWithTag("BGMusic");
 
         if(bgMusic.Length > 1)
         {
-            // Removes only the second found object, so the survivor depends on search order and
-            // more than two copies are never cleaned up.
-            Destroy(bgMusic[1]);
+            Destroy(gameObject);
         }
     }
 

@@ -73,7 +73,7 @@ public class ButtonCanvas : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("HelmetGift") == 0)
             {
-                PlayerPrefs.SetInt("Helmet", 1);
+                PlayerPrefs.SetInt("Helmet", PlayerPrefs.GetInt("Helmet") + 1);
                 PlayerPrefs.SetInt("HelmetGift", 1);
             }
         }
@@ -171,12 +171,11 @@ public class ButtonCanvas : MonoBehaviour
 
     IEnumerator MilkAnimation()
     {
-        // With one milk the third slot animates, not the first. Zero milk plays nothing and never
-        // calls HelmetNotif.
+        // Zero milk plays nothing and never calls HelmetNotif.
         if (milkCollected == 1)
         {
             yield return new WaitForSeconds(1f);
-            milks[2].GetComponent<Animator>().Play("WinStar3");
+            milks[0].GetComponent<Animator>().Play("WinStar");
             aS.clip = milk1sound;
             aS.volume = 0.8f;
             aS.Play();

@@ -61,9 +61,10 @@ public class CheeseOnWheel : MonoBehaviour
             RaycastHit2D hitRight = Physics2D.Raycast(transform.position + offset * right, -transform.up + -insideOffset * right, 1f, platformLayer);
             Debug.DrawLine(transform.position + offset * right, hitRight.point, Color.yellow);
 
-            // Only a hit tagged Platform replaces the ground rays; the ray has no layer mask.
-            RaycastHit2D hitAhead = Physics2D.Raycast(transform.position + offsetForAhead * up, transform.forward, lengthAhead);
-            Debug.DrawRay(transform.position + offsetForAhead * up, transform.forward * lengthAhead, Color.blue);
+            // The ray looks the way the wheel rolls. Only a hit tagged Platform replaces the ground
+            // rays; the ray has no layer mask.
+            RaycastHit2D hitAhead = Physics2D.Raycast(transform.position + offsetForAhead * up, right * Mathf.Sign(trackSpeed), lengthAhead);
+            Debug.DrawRay(transform.position + offsetForAhead * up, right * Mathf.Sign(trackSpeed) * lengthAhead, Color.blue);
 
             if (hitAhead.collider != null && hitAhead.collider.CompareTag("Platform"))
             {

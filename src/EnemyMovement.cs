@@ -161,6 +161,12 @@ public class EnemyMovement : MonoBehaviour {
                 Vector3 vectorToRotate180 = new Vector3 (0, 180, 0);
                 transform.GetChild (0).rotation *= Quaternion.Euler (vectorToRotate180);
                 rightDirection = !rightDirection;
+                // On a belt the turn goes back to the base speed and clears the flag, so the
+                // belt's stay applies the factor for the new direction and leaving undoes that one.
+                if (onTreadmill) {
+                    speed = trackSpeed;
+                    onTreadmill = false;
+                }
 
             }
 
@@ -170,6 +176,10 @@ public class EnemyMovement : MonoBehaviour {
                 Vector3 vectorToRotate180 = new Vector3 (0, 180, 0);
                 transform.GetChild (0).rotation *= Quaternion.Euler (vectorToRotate180);
                 rightDirection = !rightDirection;
+                if (onTreadmill) {
+                    speed = trackSpeed;
+                    onTreadmill = false;
+                }
 
             }
 

@@ -60,8 +60,8 @@ public class HouseOnWheel : MonoBehaviour {
             RaycastHit2D hitRight = Physics2D.Raycast ((Vector2) (transform.position + offset * temp1), ((Vector2) (-transform.up + -insideOffset * temp1)), 1, platformLayer);
             Debug.DrawLine (transform.position + offset * temp1, hitRight.point, Color.yellow);
 
-            RaycastHit2D hitFront = Physics2D.Raycast ((Vector2) (transform.position + offsetForAhead * temp), ((Vector2) transform.forward), lengthAhead);
-            Debug.DrawRay (transform.position + offsetForAhead * temp, transform.forward * lengthAhead, Color.blue);
+            RaycastHit2D hitFront = Physics2D.Raycast ((Vector2) (transform.position + offsetForAhead * temp), ((Vector2) (temp1 * Mathf.Sign (trackSpeed))), lengthAhead);
+            Debug.DrawRay (transform.position + offsetForAhead * temp, temp1 * Mathf.Sign (trackSpeed) * lengthAhead, Color.blue);
 
             if (hitFront.collider != null) {
                 if (hitFront.collider.CompareTag ("Platform")) {

@@ -74,12 +74,34 @@ public class PieceTests
         Play.Until(() => !player.onTreadmill);
         Assert.Equal(-2.5f, player.speed, 3);
 
+        // Two flips on a belt under the ceiling, then arrow turns on and off it.
+        player = Play.Walk();
+        Belt(2, false).transform.localScale = new Vector3(8, 4, 1);
+        Scenes.Make("Ceiling", null, "Platform", 5, 1.2f).AddComponent<BoxCollider2D>().size = new Vector2(10, 0.6f);
+        PlayerTests.Arrow(1, true);
+        PlayerTests.Arrow(5, false);
+        for (int i = 0; i < 2; i++)
+        {
+            Play.Run(0.2f);
+            Play.Get<ButtonCanvas>().Flip();
+        }
+        foreach (float speed in new[] { 2.5f, -1.25f, 2.5f })
+        {
+            Play.Until(() => player.onTreadmill == (speed < 0));
+            Assert.Equal(speed, player.speed, 3);
+        }
+
         Play.Load("1");
         EnemyMovement dog = Dog(3);
         Belt(6, false);
-        Play.Until(() => dog.onTreadmill);
-        Assert.Equal(3.75f, dog.speed, 3);
-        Play.Until(() => !dog.onTreadmill);
+        PlayerTests.Arrow(5.5f, true);
+        PlayerTests.Arrow(8, false);
+        foreach (float speed in new[] { 3.75f, 2.5f, -1.25f })
+        {
+            Play.Until(() => dog.onTreadmill == (speed != 2.5f));
+            Assert.Equal(speed, dog.speed, 3);
+        }
+        Play.Until(() => dog.transform.position.x > 7.3f);
         Assert.Equal(2.5f, dog.speed, 3);
     }
 
@@ -102,16 +124,18 @@ public class PieceTests
         Teleportal a = Portal(3, true), b = Portal(8, false);
         (a.otherPort, b.otherPort) = (b.transform, a.transform);
         (a.horFlip, a.yellow, b.purple, a.delayAfter) = (true, true, true, 1);
+        Belt(2.5f, false);
         Play.Run(0.1f);
         Assert.Equal(new[] { "Yellow", "Purple" }, new[] { a, b }.Select(p => p.GetComponent<SpriteRenderer>().sprite.name));
         Assert.True(a.transform.parent.position.z == -1 && !a.GetComponent<BoxCollider2D>().enabled);
         Play.Until(() => a.teleported);
         Assert.True(a.GetComponent<BoxCollider2D>().enabled && player.transform.position.x < 2.5f);
         Play.Until(() => player.transform.position.x > 7);
-        Assert.True(player.speed < 0 && !b.teleported && !b.GetComponent<BoxCollider2D>().enabled);
+        Assert.True(!b.teleported && !b.GetComponent<BoxCollider2D>().enabled);
         Assert.True(a.GetComponent<AudioSource>().isPlaying && a.teleported);
         Play.Run(1);
         Assert.False(a.teleported);
+        Assert.Equal(-2.5f, player.speed, 3);
     }
 
     [Theory]
@@ -235,8 +259,11 @@ public class PieceTests
         Play.Load("1");
         var house = Wheel<HouseOnWheel>("House", 4).GetComponent<HouseOnWheel>();
         var slowed = Wheel<HouseOnWheel>("Untagged", 20).GetComponent<HouseOnWheel>();
-        foreach (HouseOnWheel h in new[] { house, slowed }) (h.platformLayer, h.positionOffsetY, h.speed) = (1 << Scenes.PlatformLayer, 0.35f, 1);
+        var climber = Wheel<HouseOnWheel>("Untagged", 26).GetComponent<HouseOnWheel>();
+        foreach (HouseOnWheel h in new[] { house, slowed, climber }) (h.platformLayer, h.positionOffsetY, h.speed) = (1 << Scenes.PlatformLayer, 0.35f, 1);
         GameObject belt = Play.Piece("Treadmill", 21.5f, 0);
+        GameObject wall = Scenes.Make("Wall", null, "Platform", 28.5f, 2);
+        (wall.layer, wall.AddComponent<BoxCollider2D>().size) = (Scenes.PlatformLayer, new Vector2(1, 5));
         Play.Run(0.5f);
         Assert.Equal(4, house.transform.position.x);
         Engine.Tap();
@@ -251,6 +278,7 @@ public class PieceTests
         belt.GetComponent<BoxCollider2D>().enabled = false;
         Play.Run(0.1f);
         Assert.Equal(1, slowed.speed);
+        Assert.Equal(90, climber.transform.eulerAngles.z, 0);
     }
 
     [Fact]
@@ -265,6 +293,8 @@ public class PieceTests
             return wheel;
         }
         CheeseOnWheel left = Cheese(20, true), right = Cheese(24, false);
+        GameObject wall = Scenes.Make("Wall", null, "Platform", 28.5f, 2);
+        (wall.layer, wall.AddComponent<BoxCollider2D>().size) = (Scenes.PlatformLayer, new Vector2(1, 5));
         Play.Run(0.5f);
         Assert.Equal(20, left.transform.position.x);
         Engine.Tap();
@@ -273,6 +303,9 @@ public class PieceTests
         Assert.Equal(-0.15f, left.transform.position.y, 3);
         Assert.InRange(left.GetComponent<AudioSource>().pitch, 2, 2.2f);
         Assert.True(left.GetComponent<AudioSource>().isPlaying);
+        Play.Run(1);
+        Assert.Equal(90, right.transform.eulerAngles.z, 0);
+        Assert.True(right.transform.position.y > 0.5f);
     }
 
     class Near : System.Collections.Generic.IEqualityComparer<(float, float)>
@@ -282,18 +315,20 @@ public class PieceTests
     }
 
     [Fact]
-    public void J27_SpinnersTurnByFrameOrByUnscaledSecond()
+    public void J27_SpinnersTurnByScaledOrUnscaledSecond()
     {
         Play.Fresh();
         var delayed = Scenes.Make("Delayed").AddComponent<AutoRotate>();
         var left = Scenes.Make("Left").AddComponent<AutoRotate>();
-        (left.delay, left.right, delayed.rotSpeed, left.rotSpeed) = (false, false, 10, 10);
+        (left.delay, left.right, delayed.rotSpeed, left.rotSpeed) = (false, false, 600, 600);
         var rotator = Scenes.Make("Rotator").AddComponent<Rotator>();
         rotator.speed = 90;
         Time.timeScale = 0;
         Play.Run(0.5f);
-        Assert.Equal((0, 60), (delayed.transform.eulerAngles.z, left.transform.eulerAngles.z), new Near());
         Assert.Equal(45, rotator.transform.eulerAngles.z, 1);
+        Time.timeScale = 1;
+        Play.Run(0.1f);
+        Assert.Equal((0, 300), (delayed.transform.eulerAngles.z, left.transform.eulerAngles.z), new Near());
         Engine.Tap();
         Play.Run(0.05f);
         Assert.Equal(30, delayed.transform.eulerAngles.z, 1);

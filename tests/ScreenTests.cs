@@ -196,7 +196,7 @@ public class ScreenTests
     }
 
     [Theory]
-    [InlineData(1, "", "", "WinStar3")]
+    [InlineData(1, "WinStar", "", "")]
     [InlineData(2, "WinStar", "WinStar", "")]
     public void WinStarsFollowTheMilkCount(int milk, string first, string second, string third)
     {
