@@ -44,6 +44,7 @@ public class PlayerMovement : MonoBehaviour
     private bool start;
     private Animator playerAnim;
     private bool treadmillFlip;
+    private bool treadmillEntryRight;
     public GameObject runParticles;
     public Transform particleSpawn;
     public float timeForParticles = 0.5f;
@@ -131,12 +132,6 @@ public class PlayerMovement : MonoBehaviour
                     Vector3 childRotation = new Vector3(0, 180, 0);
                     transform.rotation = transform.rotation * Quaternion.Euler(playerRotation);
                     transform.GetChild(0).rotation = transform.GetChild(0).rotation * Quaternion.Euler(childRotation);
-                    // This remembers whether an odd number of turns happened on a treadmill, so
-                    // leaving the treadmill undoes the right speed factor.
-                    if (onTreadmill == true)
-                    {
-                        treadmillFlip = !treadmillFlip;
-                    }
                 }
                 buttonCanvas.flip = false;
             }
@@ -341,10 +336,6 @@ public class PlayerMovement : MonoBehaviour
                 Vector3 childRotation = new Vector3(0, 180, 0);
                 transform.GetChild(0).rotation = transform.GetChild(0).rotation * Quaternion.Euler(childRotation);
                 rightDirection = !rightDirection;
-                if (onTreadmill == true)
-                {
-                    treadmillFlip = !treadmillFlip;
-                }
                 // Floating arrows neither animate nor play a sound.
                 if(script.floatingArrow == false)
                 {
@@ -361,10 +352,6 @@ public class PlayerMovement : MonoBehaviour
                 Vector3 childRotation = new Vector3(0, 180, 0);
                 transform.GetChild(0).rotation = transform.GetChild(0).rotation * Quaternion.Euler(childRotation);
                 rightDirection = !rightDirection;
-                if (onTreadmill == true)
-                {
-                    treadmillFlip = !treadmillFlip;
-                }
                 if (script.floatingArrow == false)
                 {
                     other.GetComponent<TrignometricScale>().enabled = true;
@@ -545,14 +532,20 @@ public class PlayerMovement : MonoBehaviour
 
     /// <summary>
     /// On entry, moving with the flow gives ×1.5 and against it gives ÷2. Leaving applies the
-    /// inverse, so speed returns: 2.5 → 1.25 → 2.5. A flip, arrow or portal turn on the treadmill
-    /// inverts rightDirection, so after an odd number of them the flip branch uses the opposite
-    /// factors to undo the entry factor.
+    /// inverse, so speed returns: 2.5 → 1.25 → 2.5. When flips, arrows or portals have left
+    /// rightDirection opposite to its entry value, the flip branch uses the opposite factors to
+    /// undo the entry factor.
     /// </summary>
     public void OnTreadMill(Treadmill other)
     {
+        if (onTreadmill == false)
+        {
+            treadmillFlip = rightDirection != treadmillEntryRight;
+        }
+
         if(onTreadmill == true)
         {
+            treadmillEntryRight = rightDirection;
             if(rightDirection == true)
             {
                 Debug.Log("RightSideIncoming");
@@ -644,10 +637,6 @@ public class PlayerMovement : MonoBehaviour
         if(other.horFlip == true)
         {
             rightDirection = !rightDirection;
-            if (onTreadmill == true)
-            {
-                treadmillFlip = !treadmillFlip;
-            }
             speed = -speed;
             trackSpeed = -trackSpeed;
             Vector3 childRotation = new Vector3(0, 180, 0);
@@ -657,10 +646,6 @@ public class PlayerMovement : MonoBehaviour
         if(other.verFlip == true)
         {
             rightDirection = !rightDirection;
-            if (onTreadmill == true)
-            {
-                treadmillFlip = !treadmillFlip;
-            }
             speed = -speed;
 
             Vector3 playerRotation = new Vector3(0, 0, 180);
