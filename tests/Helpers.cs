@@ -62,6 +62,9 @@ static class Play
         return g;
     }
 
+    /// <summary>A Platform ceiling over the start of level "1", within flip reach.</summary>
+    public static void Ceiling() => Scenes.Make("Ceiling", null, "Platform", 5, 1.2f).AddComponent<BoxCollider2D>().size = new Vector2(10, 0.6f);
+
     /// <summary>Loads level "1" and taps, so the player starts walking.</summary>
     public static PlayerMovement Walk()
     {

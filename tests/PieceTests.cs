@@ -66,7 +66,7 @@ public class PieceTests
 
         player = Play.Walk();
         Belt(2, false);
-        Scenes.Make("Ceiling", null, "Platform", 5, 1.2f).AddComponent<BoxCollider2D>().size = new Vector2(10, 0.6f);
+        Play.Ceiling();
         Play.Until(() => player.onTreadmill);
         Play.Get<ButtonCanvas>().Flip();
         Play.Run(0.1f);
@@ -77,7 +77,7 @@ public class PieceTests
         // Two flips on a belt under the ceiling, then arrow turns on and off it.
         player = Play.Walk();
         Belt(2, false).transform.localScale = new Vector3(8, 4, 1);
-        Scenes.Make("Ceiling", null, "Platform", 5, 1.2f).AddComponent<BoxCollider2D>().size = new Vector2(10, 0.6f);
+        Play.Ceiling();
         PlayerTests.Arrow(1, true);
         PlayerTests.Arrow(5, false);
         for (int i = 0; i < 2; i++)
@@ -252,6 +252,13 @@ public class PieceTests
         return g;
     }
 
+    /// <summary>A Platform wall on the platform layer, standing on the floor of level "1".</summary>
+    static void Wall(float x)
+    {
+        GameObject wall = Scenes.Make("Wall", null, "Platform", x, 2);
+        (wall.layer, wall.AddComponent<BoxCollider2D>().size) = (Scenes.PlatformLayer, new Vector2(1, 5));
+    }
+
     [Fact]
     public void J25_HouseOnWheelRollsAfterTheTapUntilThePlayerTouchesIt()
     {
@@ -262,8 +269,7 @@ public class PieceTests
         var climber = Wheel<HouseOnWheel>("Untagged", 26).GetComponent<HouseOnWheel>();
         foreach (HouseOnWheel h in new[] { house, slowed, climber }) (h.platformLayer, h.positionOffsetY, h.speed) = (1 << Scenes.PlatformLayer, 0.35f, 1);
         GameObject belt = Play.Piece("Treadmill", 21.5f, 0);
-        GameObject wall = Scenes.Make("Wall", null, "Platform", 28.5f, 2);
-        (wall.layer, wall.AddComponent<BoxCollider2D>().size) = (Scenes.PlatformLayer, new Vector2(1, 5));
+        Wall(28.5f);
         Play.Run(0.5f);
         Assert.Equal(4, house.transform.position.x);
         Engine.Tap();
@@ -293,8 +299,7 @@ public class PieceTests
             return wheel;
         }
         CheeseOnWheel left = Cheese(20, true), right = Cheese(24, false);
-        GameObject wall = Scenes.Make("Wall", null, "Platform", 28.5f, 2);
-        (wall.layer, wall.AddComponent<BoxCollider2D>().size) = (Scenes.PlatformLayer, new Vector2(1, 5));
+        Wall(28.5f);
         Play.Run(0.5f);
         Assert.Equal(20, left.transform.position.x);
         Engine.Tap();

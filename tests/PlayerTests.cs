@@ -80,7 +80,7 @@ public class PlayerTests
         Canvas.Flip();
         Play.Run(0.1f);
         Assert.False(Canvas.flip);
-        Scenes.Make("Ceiling", null, "Platform", 5, 1.2f).AddComponent<BoxCollider2D>().size = new Vector2(10, 0.6f);
+        Play.Ceiling();
         GameObject block = Play.Piece("BlockColls", 1, 0);
         block.transform.localScale = new Vector3(6, 6, 1);
         Play.Run(0.2f);
