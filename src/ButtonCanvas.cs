@@ -146,8 +146,8 @@ public class ButtonCanvas : MonoBehaviour
         // same milk twice; best 1, now 3 adds 2.
         if (milkCollected > PlayerPrefs.GetInt(SceneManager.GetActiveScene().name + "Milk"))
         {
-            int temp = milkCollected - PlayerPrefs.GetInt(SceneManager.GetActiveScene().name + "Milk");
-            PlayerPrefs.SetInt("TotalMilk", PlayerPrefs.GetInt("TotalMilk") + temp);
+            int gain = milkCollected - PlayerPrefs.GetInt(SceneManager.GetActiveScene().name + "Milk");
+            PlayerPrefs.SetInt("TotalMilk", PlayerPrefs.GetInt("TotalMilk") + gain);
             PlayerPrefs.SetInt(SceneManager.GetActiveScene().name + "Milk", milkCollected);
         }
         Debug.Log("TotalMilk " + PlayerPrefs.GetInt("TotalMilk"));

@@ -78,9 +78,9 @@ public class CheeseOnWheel : MonoBehaviour
             Vector3 averageNormal = (hitLeft.normal + hitRight.normal) / 2;
             Vector3 averagePoint = (hitLeft.point + hitRight.point) / 2;
 
-            var targetRoot = Quaternion.FromToRotation(Vector3.up, averageNormal);
+            var targetRotation = Quaternion.FromToRotation(Vector3.up, averageNormal);
             // Allows up to 75 degrees of turn per frame toward the surface normal.
-            var target = Quaternion.RotateTowards(transform.rotation, targetRoot, 75f);
+            var target = Quaternion.RotateTowards(transform.rotation, targetRotation, 75f);
             transform.rotation = Quaternion.Euler(0, 0, target.eulerAngles.z);
             transform.position = averagePoint + transform.up * positionOffsetY + transform.right * speed * Time.deltaTime;
         }

@@ -55,33 +55,33 @@ public class EnemyMovement : MonoBehaviour {
         // player is in the house or dead.
         if (Time.time >= startAfter && player.inHouse == false && player.dead == false) {
             //New Raycast Idea.
-            Vector3 temp = transform.up;
-            Vector3 temp1 = transform.right;
+            Vector3 up = transform.up;
+            Vector3 right = transform.right;
 
             // Left and right rays start offset to each side and lean inward by insideOffset, so on
             // a curve both still reach the surface within length 1.
-            RaycastHit2D hitLeft = Physics2D.Raycast ((Vector2) (transform.position + offset * -temp1), ((Vector2) (-transform.up + insideOffset * temp1)), 1, platformLayer);
-            Debug.DrawLine (transform.position + offset * -temp1, hitLeft.point, Color.red);
+            RaycastHit2D hitLeft = Physics2D.Raycast (transform.position + offset * -right, -transform.up + insideOffset * right, 1, platformLayer);
+            Debug.DrawLine (transform.position + offset * -right, hitLeft.point, Color.red);
 
-            RaycastHit2D hitRight = Physics2D.Raycast ((Vector2) (transform.position + offset * temp1), ((Vector2) (-transform.up + -insideOffset * temp1)), 1, platformLayer);
-            Debug.DrawLine (transform.position + offset * temp1, hitRight.point, Color.yellow);
+            RaycastHit2D hitRight = Physics2D.Raycast (transform.position + offset * right, -transform.up + -insideOffset * right, 1, platformLayer);
+            Debug.DrawLine (transform.position + offset * right, hitRight.point, Color.yellow);
 
             // The front ray uses the child's forward, which arrow turns rotate by 180 degrees, so
             // it always looks the way the creature faces.
-            RaycastHit2D hitFront = Physics2D.Raycast ((Vector2) (transform.GetChild (0).position + offsetForAhead * temp), ((Vector2) transform.GetChild (0).forward), lengthAhead);
-            Debug.DrawRay (transform.GetChild (0).position + offsetForAhead * temp, transform.GetChild (0).forward * lengthAhead, Color.blue);
+            RaycastHit2D hitFront = Physics2D.Raycast (transform.GetChild (0).position + offsetForAhead * up, transform.GetChild (0).forward, lengthAhead);
+            Debug.DrawRay (transform.GetChild (0).position + offsetForAhead * up, transform.GetChild (0).forward * lengthAhead, Color.blue);
 
             // Only reparent when both feet touch ground; otherwise the current parent is kept so a
             // moving platform still carries it mid-gap.
             if (hitLeft.collider != null && hitRight.collider != null) {
-                Transform temp2 = transform.parent;
+                Transform currentParent = transform.parent;
                 // Parenting to a PlatformParent makes the creature ride that object's motion
                 // between frames.
                 if (hitLeft.collider.CompareTag ("PlatformParent") && hitRight.collider.CompareTag ("PlatformParent")) {
                     transform.parent = hitLeft.collider.transform;
                     Debug.Log ("PlatformParent");
-                } else if (temp2 != null) {
-                    transform.parent = temp2;
+                } else if (currentParent != null) {
+                    transform.parent = currentParent;
                 } else {
                     transform.parent = null;
                 }
@@ -98,10 +98,10 @@ public class EnemyMovement : MonoBehaviour {
 
             // If a ray missed, its normal and point are zero, so the average is pulled toward
             // zero; this relies on both rays normally hitting.
-            Vector3 hitMid = (hitLeft.normal + hitRight.normal) / 2;
+            Vector3 hitNormal = (hitLeft.normal + hitRight.normal) / 2;
 
             Vector3 hitPoint = (hitLeft.point + hitRight.point) / 2f;
-            Quaternion fromTo = Quaternion.FromToRotation (Vector3.up, hitMid);
+            Quaternion fromTo = Quaternion.FromToRotation (Vector3.up, hitNormal);
             // Only the z angle is kept so the sprite stays flat in the 2D plane.
             transform.rotation = Quaternion.Euler (0, 0, fromTo.eulerAngles.z);
 
@@ -152,10 +152,10 @@ public class EnemyMovement : MonoBehaviour {
 
     private void OnTriggerEnter2D (Collider2D other) {
         if (other.gameObject.CompareTag ("Arrow")) {
-            Arrow tempArrow = other.gameObject.GetComponent<Arrow> ();
+            Arrow arrow = other.gameObject.GetComponent<Arrow> ();
             // An arrow only turns the creature when it is moving against the arrow; Mathf.Sign(0)
             // is 1, so zero speed counts as moving right.
-            if (tempArrow.right == true && Mathf.Sign(speed) == -1) {
+            if (arrow.right == true && Mathf.Sign(speed) == -1) {
                 speed = -speed;
                 trackSpeed = -trackSpeed;
                 Vector3 vectorToRotate180 = new Vector3 (0, 180, 0);
@@ -170,7 +170,7 @@ public class EnemyMovement : MonoBehaviour {
 
             }
 
-            if (tempArrow.left == true && Mathf.Sign(speed) == 1) {
+            if (arrow.left == true && Mathf.Sign(speed) == 1) {
                 speed = -speed;
                 trackSpeed = -trackSpeed;
                 Vector3 vectorToRotate180 = new Vector3 (0, 180, 0);

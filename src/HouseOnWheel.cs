@@ -51,17 +51,17 @@ public class HouseOnWheel : MonoBehaviour {
         if (start) {
 
             //New Raycast Idea.
-            Vector3 temp = transform.up;
-            Vector3 temp1 = transform.right;
+            Vector3 up = transform.up;
+            Vector3 right = transform.right;
 
-            RaycastHit2D hitLeft = Physics2D.Raycast ((Vector2) (transform.position + offset * -temp1), ((Vector2) (-transform.up + insideOffset * temp1)), 1, platformLayer);
-            Debug.DrawLine (transform.position + offset * -temp1, hitLeft.point, Color.red);
+            RaycastHit2D hitLeft = Physics2D.Raycast (transform.position + offset * -right, -transform.up + insideOffset * right, 1, platformLayer);
+            Debug.DrawLine (transform.position + offset * -right, hitLeft.point, Color.red);
 
-            RaycastHit2D hitRight = Physics2D.Raycast ((Vector2) (transform.position + offset * temp1), ((Vector2) (-transform.up + -insideOffset * temp1)), 1, platformLayer);
-            Debug.DrawLine (transform.position + offset * temp1, hitRight.point, Color.yellow);
+            RaycastHit2D hitRight = Physics2D.Raycast (transform.position + offset * right, -transform.up + -insideOffset * right, 1, platformLayer);
+            Debug.DrawLine (transform.position + offset * right, hitRight.point, Color.yellow);
 
-            RaycastHit2D hitFront = Physics2D.Raycast ((Vector2) (transform.position + offsetForAhead * temp), ((Vector2) (temp1 * Mathf.Sign (trackSpeed))), lengthAhead);
-            Debug.DrawRay (transform.position + offsetForAhead * temp, temp1 * Mathf.Sign (trackSpeed) * lengthAhead, Color.blue);
+            RaycastHit2D hitFront = Physics2D.Raycast (transform.position + offsetForAhead * up, right * Mathf.Sign (trackSpeed), lengthAhead);
+            Debug.DrawRay (transform.position + offsetForAhead * up, right * Mathf.Sign (trackSpeed) * lengthAhead, Color.blue);
 
             if (hitFront.collider != null) {
                 if (hitFront.collider.CompareTag ("Platform")) {
@@ -71,20 +71,20 @@ public class HouseOnWheel : MonoBehaviour {
                 }
             }
 
-            Vector3 hitMid = (hitLeft.normal + hitRight.normal) / 2;
+            Vector3 hitNormal = (hitLeft.normal + hitRight.normal) / 2;
 
             Vector3 hitPoint = (hitLeft.point + hitRight.point) / 2f;
-            Quaternion fromTo = Quaternion.FromToRotation (Vector3.up, hitMid);
+            Quaternion fromTo = Quaternion.FromToRotation (Vector3.up, hitNormal);
             // Limits the new angle to 75 degrees from the current rotation in one step.
-            Quaternion rotateY = Quaternion.RotateTowards (transform.rotation, fromTo, 75);
+            Quaternion limitedTurn = Quaternion.RotateTowards (transform.rotation, fromTo, 75);
 
             timer += Time.deltaTime;
             // For the first second rotation is smoothed to avoid a jump on start; after that it
             // snaps to the surface.
             if (timer > 1) {
-                transform.rotation = Quaternion.Euler (0, 0, rotateY.eulerAngles.z);
+                transform.rotation = Quaternion.Euler (0, 0, limitedTurn.eulerAngles.z);
             } else {
-                transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.Euler (0, 0, rotateY.eulerAngles.z), Time.deltaTime * 10f);
+                transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.Euler (0, 0, limitedTurn.eulerAngles.z), Time.deltaTime * 10f);
             }
             transform.position = hitPoint + transform.up * positionOffsetY + transform.right * speed * Time.deltaTime;
         }

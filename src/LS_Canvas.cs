@@ -35,7 +35,7 @@ public class LS_Canvas : MonoBehaviour {
 
         // Key i unlocks button i, whose label and scene name is i + 1.
         for (int i = 0; i < allLevels.Length; i++) {
-            if (PlayerPrefs.GetInt ((i).ToString ()) == 1) {
+            if (PlayerPrefs.GetInt (i.ToString ()) == 1) {
                 allLevels[i].GetComponentInChildren<Text> ().text = (i + 1).ToString ();
                 allLevels[i].GetComponent<LevelButton> ().SpriteCheck ();
             } else if (PlayerPrefs.GetInt ((i + 1).ToString ()) == 0) {
@@ -48,7 +48,7 @@ public class LS_Canvas : MonoBehaviour {
     void UnlockAllLevels () {
 
         for (int i = 0; i < allLevels.Length; i++) {
-            PlayerPrefs.SetInt ((i).ToString(), 1);
+            PlayerPrefs.SetInt (i.ToString(), 1);
         }
 
     }

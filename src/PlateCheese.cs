@@ -20,14 +20,13 @@ public class PlateCheese : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
-        Vector3 temp = transform.up;
-        Vector3 temp1 = transform.right;
+        Vector3 right = transform.right;
 
-        RaycastHit2D hitRight = Physics2D.Raycast (transform.position + offset * temp1, -transform.up, rayLength);
-        Debug.DrawRay (transform.position + offset * temp1, -transform.up * rayLength, Color.yellow);
+        RaycastHit2D hitRight = Physics2D.Raycast (transform.position + offset * right, -transform.up, rayLength);
+        Debug.DrawRay (transform.position + offset * right, -transform.up * rayLength, Color.yellow);
 
-        RaycastHit2D hitLeft = Physics2D.Raycast (transform.position + offset * -temp1, -transform.up, rayLength);
-        Debug.DrawRay (transform.position + offset * -temp1, -transform.up * rayLength, Color.red);
+        RaycastHit2D hitLeft = Physics2D.Raycast (transform.position + offset * -right, -transform.up, rayLength);
+        Debug.DrawRay (transform.position + offset * -right, -transform.up * rayLength, Color.red);
 
         // nothingBelow makes the fall sequence start only once, even while the rays stay empty.
         if (hitLeft.collider == null && hitRight.collider == null && nothingBelow == false) {

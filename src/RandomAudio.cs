@@ -12,7 +12,7 @@ public class RandomAudio : MonoBehaviour
     void Start()
     {
         aS = GetComponent<AudioSource>();
-        aS.clip = (shatterSounds[Random.Range(0, shatterSounds.Length)]);
+        aS.clip = shatterSounds[Random.Range(0, shatterSounds.Length)];
         aS.Play();
     }
 
