@@ -4,7 +4,7 @@ using Xunit;
 public class BuildTests
 {
     [Fact]
-    public void J19_ElectricPulsesOnForOnTimeEveryOffTime()
+    public void ElectricPulsesOnForOnTimeEveryOffTime()
     {
         Play.Fresh();
         GameObject hazard = Scenes.Make("Electric", null, "Electric");
@@ -39,7 +39,7 @@ public class BuildTests
     }
 
     [Fact]
-    public void J21_PlateFallsAndShattersOnAHardLandingOnly()
+    public void PlateFallsAndShattersOnAHardLandingOnly()
     {
         Play.Fresh();
         GameObject floor = Scenes.Make("Floor", null, "Platform", 0, -5);

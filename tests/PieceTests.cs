@@ -16,7 +16,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J20_DelayedSpikesMoveAtTheSameRateShifted()
+    public void DelayedSpikesMoveAtTheSameRateShifted()
     {
         Play.Fresh();
         MovingSpikes plain = Spikes(0, false), delayed = Spikes(2, true);
@@ -51,7 +51,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J16_TreadmillsSpeedUpWithTheFlowAndSlowAgainstIt()
+    public void TreadmillsSpeedUpWithTheFlowAndSlowAgainstIt()
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();
@@ -117,7 +117,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J17_AnArmedPortalSendsThePlayerToTheOther()
+    public void AnArmedPortalSendsThePlayerToTheOther()
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();
@@ -155,7 +155,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J18_DogWalksTurnsAtArrowsSmellsAndIdlesAtTheEnd()
+    public void DogWalksTurnsAtArrowsSmellsAndIdlesAtTheEnd()
     {
         Play.Fresh();
         Play.Load("1");
@@ -184,7 +184,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J22_SpringCheeseTogglesItsParentsAnimationWithALateSound()
+    public void SpringCheeseTogglesItsParentsAnimationWithALateSound()
     {
         Play.Fresh();
         Play.Load("1");
@@ -203,7 +203,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J23_ThreeCheeseCrossfadesOnceAsEachCheeseGoes()
+    public void ThreeCheeseCrossfadesOnceAsEachCheeseGoes()
     {
         Play.Fresh();
         GameObject[] cheese = { Scenes.Make("C1"), Scenes.Make("C2"), Scenes.Make("C3") };
@@ -222,7 +222,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J24_CheeseTimerDrainsThenTurnsTheCheeseBad()
+    public void CheeseTimerDrainsThenTurnsTheCheeseBad()
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();
@@ -260,7 +260,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J25_HouseOnWheelRollsAfterTheTapUntilThePlayerTouchesIt()
+    public void HouseOnWheelRollsAfterTheTapUntilThePlayerTouchesIt()
     {
         Play.Fresh();
         Play.Load("1");
@@ -288,7 +288,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J26_CheeseOnWheelRollsAfterTheTapAlongTheFloor()
+    public void CheeseOnWheelRollsAfterTheTapAlongTheFloor()
     {
         Play.Fresh();
         Play.Load("1");
@@ -320,7 +320,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J27_SpinnersTurnByScaledOrUnscaledSecond()
+    public void SpinnersTurnByScaledOrUnscaledSecond()
     {
         Play.Fresh();
         var delayed = Scenes.Make("Delayed").AddComponent<AutoRotate>();
@@ -340,7 +340,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J28_FauxBodyFallsTowardItsAttractorUpright()
+    public void FauxBodyFallsTowardItsAttractorUpright()
     {
         Play.Fresh();
         var planet = Scenes.Make("Planet").AddComponent<FauxAttractor>();
@@ -356,7 +356,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J29_SpriteMaskOpensOnThePlayerAndClosesAtTheEnd()
+    public void SpriteMaskOpensOnThePlayerAndClosesAtTheEnd()
     {
         Play.Fresh();
         Play.Load("1");
@@ -383,7 +383,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void J30_SmallEffects()
+    public void SmallEffects()
     {
         Play.Fresh();
         GameObject[] confetti = { Scenes.Make("C1"), Scenes.Make("C2") };

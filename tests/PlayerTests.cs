@@ -8,7 +8,7 @@ public class PlayerTests
     static ButtonCanvas Canvas => Play.Get<ButtonCanvas>();
 
     [Fact]
-    public void J10_MilkAndCheesesAddMilkAndRemoveWhatTheirSetupSays()
+    public void MilkAndCheesesAddMilkAndRemoveWhatTheirSetupSays()
     {
         Play.Fresh();
         Play.Load("1");
@@ -49,7 +49,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J11_FastAndNormalSpeedChangeTheWalk()
+    public void FastAndNormalSpeedChangeTheWalk()
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();
@@ -72,7 +72,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J12_FlipTurnsThePlayerOntoTheCeilingOnlyWhenItCan()
+    public void FlipTurnsThePlayerOntoTheCeilingOnlyWhenItCan()
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();
@@ -111,7 +111,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J13_ArrowsAgainstTheWalkTurnThePlayer()
+    public void ArrowsAgainstTheWalkTurnThePlayer()
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();
@@ -136,7 +136,7 @@ public class PlayerTests
     [InlineData("Spikes", false)]
     [InlineData("Electric", true)]
     [InlineData("Enemy", true)]
-    public void J14_HazardsKillWithoutAHelmet(string hazard, bool shakes)
+    public void HazardsKillWithoutAHelmet(string hazard, bool shakes)
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();
@@ -153,7 +153,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J14_AHelmetBreaksInsteadAndTheHazardGoes()
+    public void AHelmetBreaksInsteadAndTheHazardGoes()
     {
         Play.Fresh();
         PlayerPrefs.SetInt("Helmet", 4);
@@ -174,7 +174,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void J15_HingeSwingsOnTouchAndBackOnLeaving()
+    public void HingeSwingsOnTouchAndBackOnLeaving()
     {
         Play.Fresh();
         PlayerMovement player = Play.Walk();

@@ -8,7 +8,7 @@ public class ScreenTests
     static BGMusic Music => Play.Get<BGMusic>();
 
     [Fact]
-    public void J1_MainMenuPlaysQuitsAndOpensThePolicy()
+    public void MainMenuPlaysQuitsAndOpensThePolicy()
     {
         Play.Fresh();
         Play.Load("MainMenu");
@@ -22,7 +22,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J2_OneMusicOutlivesLoadsAndPlaysItsClips()
+    public void OneMusicOutlivesLoadsAndPlaysItsClips()
     {
         Play.Fresh();
         Play.Load("MainMenu");
@@ -40,7 +40,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J3_LevelSelectionShowsSavedProgressAndPages()
+    public void LevelSelectionShowsSavedProgressAndPages()
     {
         Play.Fresh();
         PlayerPrefs.SetInt("1", 1);
@@ -96,7 +96,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J4_LevelStartLocksButtonsAndShowsHelmets()
+    public void LevelStartLocksButtonsAndShowsHelmets()
     {
         Play.Fresh();
         Play.Load("1");
@@ -116,7 +116,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J5_PauseStopsGameTimeUntilResume()
+    public void PauseStopsGameTimeUntilResume()
     {
         Play.Fresh();
         Play.Load("1");
@@ -138,7 +138,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J6_SceneButtonsLoadTheirScenesAndShowAds()
+    public void SceneButtonsLoadTheirScenesAndShowAds()
     {
         Play.Fresh();
         Play.Load("1");
@@ -173,7 +173,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J7_WinningSavesMilkAndGivesAHelmet()
+    public void WinningSavesMilkAndGivesAHelmet()
     {
         Play.Fresh();
         PlayerPrefs.SetInt("1Milk", 1);
@@ -210,7 +210,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J8_LosingReloadsTheLevelAndShowsAnAdEveryThirdFail()
+    public void LosingReloadsTheLevelAndShowsAnAdEveryThirdFail()
     {
         Play.Fresh();
         PlayerPrefs.SetInt("AdOnFail", 2);
@@ -229,7 +229,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void J9_PlayerWalksAfterTheFirstTapAlongTheFloorToTheHouse()
+    public void PlayerWalksAfterTheFirstTapAlongTheFloorToTheHouse()
     {
         Play.Fresh();
         Play.Load("1");
